@@ -68,6 +68,8 @@ public class CameraFollow : MonoBehaviour
 		// Size before any zoom, kept so a temporary zoom has a value to return to.
 		startCamSize = GetComponent<Camera>().orthographicSize;
 		startCamPosition = tr.position;
+		GenerateParalax();
+		AddDefaultTempCameraFollow();
 	}
 
 	private void AddDefaultTempCameraFollow()
@@ -184,8 +186,40 @@ public class CameraFollow : MonoBehaviour
 		currentRunningSettings = settings;
 
 		yield return new WaitForSeconds(currentRunningSettings.delayBeforeFollow);
+		// Zooms in onto target + offset, follows it, then zooms back out toward the normal follow
+		// position; the target is read each frame, so a new target redirects it.
+		Camera camera = GetComponent<Camera>();
+		Vector3 fromPosition = tr.position;
+		for (float time = 0; time < settings.inTransitionTime; )
+		{
+			time += Time.deltaTime;
+			float k = tempFollowCurve.Evaluate(Mathf.Clamp01(time / settings.inTransitionTime));
+			tr.position = Vector3.Lerp(fromPosition, TempFollowPosition(currentRunningSettings.target, settings.offset), k);
+			camera.orthographicSize = Mathf.Lerp(startCamSize, settings.targetCamSize, k);
+			yield return null;
+		}
+		for (float time = 0; time < settings.followTime; time += Time.deltaTime)
+		{
+			tr.position = TempFollowPosition(currentRunningSettings.target, settings.offset);
+			yield return null;
+		}
+		fromPosition = tr.position;
+		for (float time = 0; time < settings.outTransitionTime; )
+		{
+			time += Time.deltaTime;
+			float k = tempFollowCurve.Evaluate(Mathf.Clamp01(time / settings.outTransitionTime));
+			tr.position = Vector3.Lerp(fromPosition, TempFollowPosition(target, followOffset), k);
+			camera.orthographicSize = Mathf.Lerp(settings.targetCamSize, startCamSize, k);
+			yield return null;
+		}
 		// Clearing the handle is what lets Update resume normal following.
 		temporaryFollowCoroutine = null;
+	}
+
+	private Vector3 TempFollowPosition(Transform followTarget, Vector3 shift)
+	{
+		// Keeps the camera's z; without a target the camera stays.
+		return followTarget ? new Vector3(followTarget.position.x + shift.x, followTarget.position.y + shift.y, tr.position.z) : tr.position;
 	}
 
 	void Update()
