@@ -1,0 +1,6 @@
+public enum EquipTargetType
+{
+	animation_model,
+	physics_model,
+	ui_image
+}

@@ -1,0 +1,4 @@
+public interface IDamageable
+{
+	void GetBulletDamage(BulletDamageArgs args);
+}

@@ -1,0 +1,4 @@
+public interface IStickmanSkeletonHolder
+{
+	StickmanSkeletonLimb[] GetSkeletonLimbs();
+}

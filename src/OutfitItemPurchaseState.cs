@@ -1,0 +1,6 @@
+public enum OutfitItemPurchaseState
+{
+	locked,
+	unlocked,
+	equiped
+}

@@ -1,0 +1,1 @@
+public enum PhysicsLimbType { none, body, arm, leg, head }

@@ -1,0 +1,5 @@
+public enum RunStartInputType
+{
+	button,
+	touch
+}

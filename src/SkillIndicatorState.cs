@@ -1,0 +1,6 @@
+public enum SkillIndicatorState
+{
+	locked,
+	unlocked,
+	used
+}

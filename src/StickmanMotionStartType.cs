@@ -1,0 +1,5 @@
+public enum StickmanMotionStartType
+{
+	jump,
+	run
+}

@@ -1,0 +1,5 @@
+public enum StuntButtonState
+{
+	locked,
+	unlocked
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class StuntIcon
+{
+	public string stuntName;
+
+	public Sprite stuntSprite;
+}

@@ -1,0 +1,5 @@
+public enum StuntPurchaseState
+{
+	notPurchased = 0,
+	purchased = 1
+}
