@@ -105,6 +105,10 @@ public class OutfitCanvasManager : MonoBehaviour
 
         // GameObject.Find only returns active objects, so every name looked up here must match an
         // active scene object when this runs.
+        // The restyle runs while opening, once: its first run hides "ItemTypeSwitch (4)", and on
+        // close the canvas camera is already off, so neither would be found again.
+        if (!activate || !GameObject.Find("ItemTypeSwitch (4)"))
+            return;
         GameObject hiddenTypeSwitch = GameObject.Find("ItemTypeSwitch (4)").gameObject;
         GameObject typeSwitch1 = GameObject.Find("ItemTypeSwitch (1)").gameObject;
         GameObject typeSwitch2 = GameObject.Find("ItemTypeSwitch (2)").gameObject;

@@ -75,6 +75,9 @@ public class OutfitItemButton : MonoBehaviour
     public void HandleClick()
     {
         manager.HandleItemClick(itemID, this);
+        // The click may have hidden the locked purchase button; only a shown one is recoloured.
+        if (!GameObject.Find("PurchaseButtonLocked"))
+            return;
         GameObject.Find("PurchaseButtonLocked").gameObject.GetComponent<Image>().color = new Color32(134, 13, 116, 255);
         GameObject.Find("PurchaseButtonLocked").gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
     }
