@@ -14,6 +14,8 @@ public class JumpStartButton : MonoBehaviour
 		if (used)
 			return;
 		used = true;
+		// Nothing else hides it; the HUD's Initialize shows it again on a level reset.
+		gameObject.SetActive(false);
 		InputManager.instance.TriggerJumpInputEvent(new JumpEventParams());
 	}
 

@@ -85,11 +85,16 @@ public class LevelTests : GameTest
 	{
 		Load("Killer_0");
 		Hud.jumpStartButton.HandleClick();
-		Engine.Run(0.5f);
+		Engine.Run(1f);
 		Assert.Equal("jump", Anim);
+		Assert.False(Hud.jumpStartButton.gameObject.activeSelf);
 		Assert.False(Hud.beforeStartGroup.activeSelf);
 		Assert.True(Hud.afterStartGroup.activeSelf);
 		Assert.False(Hud.jumpDirectionChooseGroup.activeSelf);
+		Hud.Restart();
+		Engine.Run(0.5f);
+		Assert.True(Hud.jumpStartButton.gameObject.activeSelf);
+		Assert.Equal("2/3", Hud.lifesCountKillerText.text);
 	}
 
 	[Theory]
@@ -198,6 +203,7 @@ public class LevelTests : GameTest
 		Assert.False(Hud.afterStartGroup.activeSelf);
 		Assert.True(Hud.runStartButton.gameObject.activeSelf);
 		Assert.Equal("standing_idle", Anim);
+		Assert.Equal("lifes_reduction", Hud.gameInfoBar.GetComponent<Animator>().GetCurrentState(0));
 		Play();
 		Assert.Equal("jump", Anim);
 		Assert.True(Hud.afterStartGroup.activeSelf);
