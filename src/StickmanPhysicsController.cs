@@ -3,7 +3,6 @@ using UnityEngine;
 public class StickmanPhysicsController : MonoBehaviour, IStickmanSkeletonHolder
 {
 	public StickmanPhysicsLimb[] physicsLimbs;
-	public Rigidbody grabbedObject;
 
 	public StickmanSkeletonLimb[] GetSkeletonLimbs()
 	{
@@ -12,7 +11,6 @@ public class StickmanPhysicsController : MonoBehaviour, IStickmanSkeletonHolder
 
 	public void Ungrab(bool forced)
 	{
-		grabbedObject = null;
 		CanvasManager.instance.inGameCanvasController.ShowUngrabButton(false);
 	}
 
