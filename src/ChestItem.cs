@@ -12,8 +12,7 @@ public class ChestItem : OutfitItem
 
 	public override void Equip(EquipTargetType target, IStickmanSkeletonHolder skeleton, RectTransform rectTransform = null)
 	{
-		// The rectTransform is not passed on, so a UI image equip gets null.
-		base.Equip(target, skeleton);
+		base.Equip(target, skeleton, rectTransform);
 	}
 
 	public override void Unequip()

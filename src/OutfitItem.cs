@@ -103,7 +103,7 @@ public class OutfitItem : EquipmentItem
 			indices[i] = i;
 		}
 		// Bubble sort in descending order. The indices travel with the sorting values, so they
-		// list the sprites from highest to lowest order.
+		// list the sprites from highest to lowest order; the list is then taken in that order.
 		for (int j = 0; j < list.Count; j++)
 		{
 			for (int k = 0; k < list.Count - 1; k++)
@@ -119,6 +119,7 @@ public class OutfitItem : EquipmentItem
 				}
 			}
 		}
+		list = new List<SpriteRenderer>(Array.ConvertAll(indices, i => list[i]));
 		Transform[] children = new Transform[list.Count];
 		for (int l = 0; l < list.Count; l++)
 		{

@@ -138,7 +138,7 @@ public class ShopStuntButton : MonoBehaviour, IPointerDownHandler, IBeginDragHan
 
 	public void EnableRaycastTargets(bool enable)
 	{
-		Graphic[] graphics = GetComponentsInChildren<Graphic>();
+		Graphic[] graphics = GetComponentsInChildren<Graphic>(true);
 		for (int i = 0; i < graphics.Length; i++)
 		{
 			graphics[i].raycastTarget = enable;

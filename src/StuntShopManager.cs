@@ -104,6 +104,7 @@ public class StuntShopManager : MonoBehaviour
                 stuntCell.SetCellStunt(stuntButton.stuntName);
 
                 // The in-game button at the same index mirrors this cell's stunt and icon.
+                inGameCanvasController.inGameStuntButtons[i].ActivateButton(true);
                 inGameCanvasController.inGameStuntButtons[i].SetStunt(stuntButton.stuntName);
                 inGameCanvasController.inGameStuntButtons[i].SetStuntIcon(GetSpriteIcon(stuntButton.stuntName));
             }
@@ -507,6 +508,7 @@ public class StuntShopManager : MonoBehaviour
     {
         button.dragState = StuntDragState.none;
         button.ReturnToStartPosition();
+        button.EnableRaycastTargets(true);
         dragBack.SetActive(false);
         
         dragedStuntButton = null;
