@@ -8,6 +8,12 @@ public class StickmanEquipmentHolder : MonoBehaviour
 {
 	private List<OutfitItem> equipedItems = new List<OutfitItem>();
 
+	// The player starts a level in the outfit that was saved.
+	private void Start()
+	{
+		EquipAnimationController();
+	}
+
 	public void EquipAnimationController()
 	{
 		for (int i = 0; i < equipedItems.Count; i++)

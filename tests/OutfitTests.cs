@@ -27,6 +27,7 @@ public class OutfitTests : GameTest
 		Load("Parkour_0");
 		var s = Shop;
 		var hud = CanvasManager.instance.inGameCanvasController;
+		Assert.Equal("Helmets 2(Clone)", Slot(StickmanPlayer.instance.physicsAnimationController.animationController, "head").GetChild(0).name);
 		s.contentHolders[0].anchoredPosition = new Vector2(0, 80);
 		s.Activate(true);
 		Engine.Run(0.5f);
