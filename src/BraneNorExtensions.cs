@@ -33,13 +33,13 @@ public static class BraneNorExtensions
 	public static T[] GetComponentsInChildrenIncludeSelf<T>(this Transform t)
 	{
 		List<T> comps = new List<T>(t.GetComponentsInChildren<T>());
-		if(t.GetComponent<T>() != null) comps.Add(t.GetComponent<T>());
+		if(t.GetComponent<T>() != null && !comps.Contains(t.GetComponent<T>())) comps.Add(t.GetComponent<T>());
 		return comps.ToArray();
 	}
 	public static T[] GetComponentsInChildrenIncludeSelf<T>(this GameObject t)
 	{
 		List<T> comps = new List<T>(t.GetComponentsInChildren<T>());
-		if(t.GetComponent<T>() != null) comps.Add(t.GetComponent<T>());
+		if(t.GetComponent<T>() != null && !comps.Contains(t.GetComponent<T>())) comps.Add(t.GetComponent<T>());
 		return comps.ToArray();
 	}
 

@@ -147,7 +147,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static bool isPlaying => true;
+		public static bool isPlaying { get; set; } = true;
 	}
 
 	public static class Screen
