@@ -30,6 +30,8 @@ public class GameControllerBase : MonoBehaviour
 
 	private void Start()
 	{
+		// As the menu does: the overlay that covered the load is taken off.
+		SceneTransitionCanvas.instance.DisableTransition();
 		lifes = totalLifes;
 		foreach (MonoBehaviour b in FindObjectsOfType<MonoBehaviour>())
 		{

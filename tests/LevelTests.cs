@@ -185,6 +185,7 @@ public class LevelTests : GameTest
 		Assert.Equal(saved, PlayerPrefs.GetInt(SerializedGameData.instance.GetKillerFormat(3)));
 		Assert.Equal(1, PlayerPrefs.GetInt(SerializedGameData.instance.GetKillerFormat(4)));
 		Assert.Equal(4, GameControllerBase.instance.levelID);
+		Assert.Equal("transition-disable", SceneTransitionCanvas.instance.animator.GetCurrentState(0));
 	}
 
 	[Fact]
