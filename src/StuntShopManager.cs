@@ -57,6 +57,11 @@ public class StuntShopManager : MonoBehaviour
         {
             moneyText.text = SinglentonMonoBehaviour<GameData>.instance.GetFormatedMoneyText();
         }
+        else
+        {
+            // On close the in-game stunt buttons take the cells as the shop left them.
+            LoadData();
+        }
     }
 
     /// <summary>

@@ -267,14 +267,19 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void InGameStuntButtonPlaysCellStunt()
+	public void LevelStartShowsSavedStuntCellsAndTapPlaysStunt()
 	{
-		Load("Parkour_0");
-		Hud.stuntsManager.stuntCells[1].SetCellStunt("backflip");
-		Hud.UpdateStuntsValues();
-		Play();
+		PlayerPrefs.SetInt("purchase_backflip", 1);
+		PlayerPrefs.SetInt("purchase_frontflip", 1);
+		PlayerPrefs.SetString("cell_0", "backflip");
+		PlayerPrefs.SetString("cell_1", "frontflip");
+		Load("Killer_3");
+		Assert.Equal(new[] { true, true, false }, Hud.inGameStuntButtons.Select(b => b.gameObject.activeSelf));
+		Assert.Same(CanvasManager.instance.stuntIcons[1].stuntSprite, Hud.inGameStuntButtons[1].stuntImage.sprite);
+		Hud.jumpStartButton.HandleClick();
+		Engine.Run(1f);
 		Hud.inGameStuntButtons[1].HandleClick();
-		Assert.Equal("backflip", Anim);
+		Assert.Equal("frontflip", Anim);
 	}
 
 	[Fact]

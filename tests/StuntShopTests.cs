@@ -25,7 +25,6 @@ public class StuntShopTests : GameTest
 		Load("Parkour_0");
 		shop = CanvasManager.instance.inGameCanvasController.stuntsManager;
 		shop.FadeAlpha(true);
-		shop.LoadData();
 		shop.Activate(true);
 		Engine.Run(0.5f);
 	}
@@ -143,6 +142,21 @@ public class StuntShopTests : GameTest
 		int i = Array.IndexOf(cells.Split(','), "frontflip");
 		Assert.Equal(i < 0 ? B[1].startPosition : C[i].rectTransform.anchoredPosition, Pos(B[1]));
 		Assert.Equal((i < 0, false), (B[1].stuntImage.raycastTarget, shop.dragBack.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void ClosingShopAfterSwapUpdatesHudButtons()
+	{
+		PlayerPrefs.SetInt("purchase_backflip", 1);
+		Open(0, "frontflip", "backflip");
+		C[0].OnBeginDrag(E);
+		C[1].OnPointerEnter(E);
+		C[0].OnEndDrag(E);
+		shop.FadeAlpha(false);
+		shop.Activate(false);
+		var icons = CanvasManager.instance.stuntIcons;
+		Assert.Equal(new[] { icons[0].stuntSprite, icons[1].stuntSprite }, Hud.Take(2).Select(b => b.stuntImage.sprite));
+		Assert.Equal(new[] { true, true, false }, Hud.Select(b => b.gameObject.activeSelf));
 	}
 
 	[Fact]
