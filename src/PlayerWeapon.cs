@@ -113,6 +113,13 @@ public class PlayerWeapon : WeaponBase
         bullletLineCoroutine = null;
     }
 
+    // Putting the weapon away stops the tracer's coroutine before its end: its line is hidden and
+    // the next shot may draw again.
+    void OnDisable(){
+        bulletLine.gameObject.SetActive(false);
+        bullletLineCoroutine = null;
+    }
+
     public override bool ShootInput(){
         return base.ShootInput();
     }

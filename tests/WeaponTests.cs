@@ -39,6 +39,28 @@ public class WeaponTests : GameTest
 	}
 
 	[Fact]
+	public void WeaponPutAwayMidTracerDrawsAgainWhenOut()
+	{
+		var w = Gun(5);
+		var ws = StickmanPlayer.instance.playerWeaponSystem;
+		ws.ActivatePlayerWeapon1();
+		Engine.Run(0.2f);
+		ws.DeactivatePlayerWeapon();
+		Assert.False(w.bulletLine.gameObject.activeSelf);
+		Enemies()[0].transform.position = new Vector3(50, 0, 0);
+		Engine.Run(2f);
+		ws.ActivatePlayerWeapon1();
+		Engine.Step();
+		Assert.True(w.bulletLine.gameObject.activeSelf);
+		Near(w.shootPoint.position + Vector3.right * 10, w.bulletLine.GetPosition(1));
+		ws.DeactivatePlayerWeapon();
+		w.gameObject.SetActive(true);
+		w.ShootInput();
+		Engine.Run(2.6f);
+		Assert.False(w.bulletLine.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void PlayerWeaponCooldownAndMiss()
 	{
 		var w = Gun(50);
