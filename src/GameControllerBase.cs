@@ -42,7 +42,7 @@ public class GameControllerBase : MonoBehaviour
 		InGameCanvasController hud = CanvasManager.instance.inGameCanvasController;
 		hud.Initialize();
 		hud.SetLifesCount(lifes, totalLifes);
-		// As the player is dressed in the saved outfit: the stunt shop and the HUD's stunt buttons take the saved cells.
+		// As the player takes the saved outfit: the stunt shop and HUD stunt buttons take the saved cells.
 		hud.stuntsManager.LoadData();
 		CameraFollow.instance.SetCameraTarget(StickmanSkeletonUtils.GetSkeletonLimb(stickmanPlayer.physicsAnimationController.animationController.GetSkeletonLimbs(), "spine0").GetLimbTransform());
 		hud.ShowEnemiesCount(gameType == GameType.killer);
