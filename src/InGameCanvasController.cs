@@ -369,7 +369,6 @@ public class InGameCanvasController : MonoBehaviour
 
 	public void GetRandomCoinsReward()
 	{
-		Invoke ("Wait", 2);
 		AdManager.instance.ShowRewarded(new RewardedParams
 		{
 			placement = "coinsReward",

@@ -18,8 +18,8 @@ public class OutfitTextPropertyDisplayer : OutfitPropertyDisplayer
 
     public override void ShowProperty(bool show)
     {
-        propertyValueText.enabled = !show;
-        propertyIcon.enabled = !show;
+        propertyValueText.enabled = show;
+        propertyIcon.enabled = show;
     }
 
     public override void SetPropertyValue(float value)

@@ -66,6 +66,7 @@ public class SlowmotionManager : SinglentonMonoBehaviour<SlowmotionManager>
 			StopCoroutine(currentSlowmotionCoroutine);
 			currentSlowmotionCoroutine = null;
 			state = SlowmotionState.none;
+			isRunningSlowmotion = false;
 			// Resets to 1, not to the scale that was in effect before the slowmotion started.
 			Time.timeScale = 1;
 		}

@@ -190,6 +190,7 @@ public class CoreTests : GameTest
 		sm.CreateSlowmotion(new SlowmotionManager.SlowmotionParams(0.2f, 0.1f, 1f, 0.1f));
 		Engine.Run(0.5f);
 		sm.StopSlowmotion();
+		Assert.False(sm.isRunningSlowmotion);
 		Engine.Run(1f);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(SlowmotionManager.SlowmotionState.none, sm.state);

@@ -287,9 +287,10 @@ public class LevelTests : GameTest
 	{
 		Load("Parkour_0");
 		Hud.GetRandomCoinsReward();
-		Engine.Run(1.9f);
+		Engine.Run(3f);
 		Assert.False(Hud.randomCoinsRect.gameObject.activeSelf);
-		Engine.Run(0.2f);
+		AdManager.instance.nextRewardedResult = RewardedResult.complete;
+		Hud.GetRandomCoinsReward();
 		Assert.True(Hud.randomCoinsRect.gameObject.activeSelf);
 		Engine.Run(5f);
 		var digits = string.Concat(Hud.randomCoinsRect.randomSlots.Select(s => s.text));
