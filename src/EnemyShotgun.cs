@@ -35,8 +35,8 @@ public class EnemyShotgun : EnemyWeapon
         rb.AddForce(-shootPoint.right * recoilForce);
         for (int bulletNumber = 0; bulletNumber < bulletsCount; bulletNumber++) {
             // Spreads pellets evenly from -half to +half of shotSpreadAngle; with 15 and 4 pellets
-            // the angles are -7.5, -2.5, 2.5 and 7.5 degrees. A count of 1 divides zero by zero.
-            float spreadAngle = Mathf.Lerp(-shotSpreadAngle * 0.5f, shotSpreadAngle * 0.5f, (float)bulletNumber / (bulletsCount-1));
+            // the angles are -7.5, -2.5, 2.5 and 7.5 degrees. A single pellet flies straight.
+            float spreadAngle = Mathf.Lerp(-shotSpreadAngle * 0.5f, shotSpreadAngle * 0.5f, bulletsCount > 1 ? (float)bulletNumber / (bulletsCount-1) : 0.5f);
             Vector3 shotDirection = Quaternion.Euler(0, 0, spreadAngle) * shootPoint.right;
             RaycastHit hit;
             

@@ -72,9 +72,8 @@ public class FloatingInGameNotification : MonoBehaviour
 			if (direction.sqrMagnitude > maxDistance * maxDistance)
 			{
 				Transform transform = icon;
-				// The icon eases toward a point maxDistance short of lineEnd. The rate is the
-				// literal 7, not iconMoveSpeed.
-				transform.position = Vector3.Lerp(transform.position, lineEnd - (lineEnd - icon.position).normalized * maxDistance, Time.deltaTime * 7f);
+				// The icon eases toward a point maxDistance short of lineEnd at iconMoveSpeed.
+				transform.position = Vector3.Lerp(transform.position, lineEnd - (lineEnd - icon.position).normalized * maxDistance, Time.deltaTime * iconMoveSpeed);
 				lineStart = icon.position + lineAnchorOffset;
 				direction = lineEnd - lineStart;
 			}

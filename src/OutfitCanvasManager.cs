@@ -431,7 +431,8 @@ public class OutfitCanvasManager : MonoBehaviour
     {
         if (itemTypeGroup == -1)
         {
-            selectionFrames[itemTypeGroup].GetComponent<Image>().enabled = false;
+            foreach (RectTransform frame in selectionFrames)
+                frame.GetComponent<Image>().enabled = false;
         }
         else
         {

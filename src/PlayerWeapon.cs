@@ -78,11 +78,11 @@ public class PlayerWeapon : WeaponBase
         }
 
         // Catches targets touching the muzzle, which the ray can miss when it starts inside them.
-        // The ray target may be damaged a second time here if it also overlaps the sphere.
+        // The collider the ray already damaged is skipped.
         Collider[] overlapColliders = Physics.OverlapSphere(shootPoint.position, shootPointOverlapRadius, shootLayerMask);
         for (int i = 0; i < overlapColliders.Length; i++)
         {
-            if (overlapColliders[i].GetComponent<IDamageable>() != null){
+            if (overlapColliders[i].GetComponent<IDamageable>() != null && overlapColliders[i] != hit.collider){
                 IDamageable damageable = overlapColliders[i].GetComponent<IDamageable>();
                 args = new BulletDamageArgs();
                 args.bulletDirection = shootPoint.right;
