@@ -24,8 +24,8 @@ public class BloodParticle : UnityPoolObject
 
 	public void SetupParticle(Vector3 position, Quaternion rotation, float percent)
 	{
-		((Component)this).transform.position = position;
-		((Component)this).transform.rotation = rotation;
+		transform.position = position;
+		transform.rotation = rotation;
 		// Size and speed scale with percent; a percent of 0.4 gives the original values.
 		ps.startSize = originalSize * percent * 2.5f;
 		ps.startSpeed = originalSpeed * percent * 2.5f;

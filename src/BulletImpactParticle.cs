@@ -17,7 +17,7 @@ public class BulletImpactParticle : UnityPoolObject
 	protected override void Awake()
 	{
 		base.Awake();
-		Object.DontDestroyOnLoad((Object)(object)((Component)this).gameObject);
+		Object.DontDestroyOnLoad(gameObject);
 		originalSize = ps.startSize;
 		originalSpeed = ps.startSpeed;
 		OnSummon();
@@ -25,8 +25,8 @@ public class BulletImpactParticle : UnityPoolObject
 
 	public void SetupParticle(Vector3 position, Quaternion rotation, float percent)
 	{
-		((Component)this).transform.position = position;
-		((Component)this).transform.rotation = rotation;
+		transform.position = position;
+		transform.rotation = rotation;
 		// With percent 0.4 the factor is 0.4 × 2.5 = 1, so the original size and speed are kept.
 		ps.startSize = originalSize * percent * 2.5f;
 		ps.startSpeed = originalSpeed * percent * 2.5f;

@@ -34,8 +34,8 @@ public class ChestItem : OutfitItem
 		base.SaveConfiguration();
 		spine1Item.SaveConfiguration();
 		spine2Item.SaveConfiguration();
-		((Component)(object)spine1Item).transform.SetParent(base.transform);
-		((Component)(object)spine2Item).transform.SetParent(base.transform);
+		spine1Item.transform.SetParent(base.transform);
+		spine2Item.transform.SetParent(base.transform);
 	}
 
 	protected override void EquipAnimation(IStickmanSkeletonHolder skeleton)

@@ -19,7 +19,7 @@ public class ExplosionParticle : UnityPoolObject
 	protected override void Awake()
 	{
 		base.Awake();
-		Object.DontDestroyOnLoad((Object)(object)((Component)this).gameObject);
+		Object.DontDestroyOnLoad(gameObject);
 		OnSummon();
 	}
 
@@ -34,8 +34,8 @@ public class ExplosionParticle : UnityPoolObject
 
 	public void SetupParticle(Vector3 position, Quaternion rotation, float percent)
 	{
-		((Component)this).transform.position = position;
-		((Component)this).transform.rotation = rotation;
+		transform.position = position;
+		transform.rotation = rotation;
 	}
 
 	public override void OnPush()
@@ -44,7 +44,7 @@ public class ExplosionParticle : UnityPoolObject
 		// Clearing the flag stops Update from writing the animator while the object sits in the
 		// pool.
 		isActive = false;
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public override void Create()
@@ -61,7 +61,7 @@ public class ExplosionParticle : UnityPoolObject
 	private void OnSummon()
 	{
 		isActive = true;
-		((Behaviour)animator).enabled = true;
+		animator.enabled = true;
 		animator.Play("explode");
 		SinglentonMonoBehaviour<CoroutineManager>.instance.RunAction(delegate
 		{

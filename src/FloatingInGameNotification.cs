@@ -33,32 +33,32 @@ public class FloatingInGameNotification : MonoBehaviour
 		startLineSize = line.localScale;
 		// The fade starts at Awake, so the marker lives for about alphaCurveTime seconds whatever
 		// happens to its target.
-		alphaCoroutine = ((MonoBehaviour)this).StartCoroutine(alphaChangeCurve());
+		alphaCoroutine = StartCoroutine(alphaChangeCurve());
 	}
 
 	private IEnumerator alphaChangeCurve()
 	{
 		float time = 0f;
-		SpriteRenderer[] componentsInChildren = ((Component)this).GetComponentsInChildren<SpriteRenderer>();
+		SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
 		while (time < 1f)
 		{
 			// Dividing by alphaCurveTime maps the fade onto 0..1, so with 0.5 the loop ends after
 			// about half a second.
 			time += Time.deltaTime / alphaCurveTime;
-			for (int j = 0; j < componentsInChildren.Length; j++)
+			for (int j = 0; j < sprites.Length; j++)
 			{
-				Color color = componentsInChildren[j].color;
+				Color color = sprites[j].color;
 				color.a = alphaCurve.Evaluate(time);
-				componentsInChildren[j].color = color;
+				sprites[j].color = color;
 			}
 			yield return null;
 		}
-		Object.Destroy((Object)(object)((Component)this).gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	private void Update()
 	{
-		if ((Object)(object)target == (Object)null)
+		if (target == null)
 		{
 			return;
 		}
@@ -71,16 +71,15 @@ public class FloatingInGameNotification : MonoBehaviour
 		{
 			if (direction.sqrMagnitude > maxDistance * maxDistance)
 			{
-				Transform transform = icon;
 				// The icon eases toward a point maxDistance short of lineEnd at iconMoveSpeed.
-				transform.position = Vector3.Lerp(transform.position, lineEnd - (lineEnd - icon.position).normalized * maxDistance, Time.deltaTime * iconMoveSpeed);
+				icon.position = Vector3.Lerp(icon.position, lineEnd - (lineEnd - icon.position).normalized * maxDistance, Time.deltaTime * iconMoveSpeed);
 				lineStart = icon.position + lineAnchorOffset;
 				direction = lineEnd - lineStart;
 			}
 		}
 		else if (direction.sqrMagnitude > maxDistance * maxDistance)
 		{
-			Object.Destroy((Object)(object)((Component)this).gameObject);
+			Object.Destroy(gameObject);
 		}
 		// The line length is divided by the starting Y scale, so it keeps its real length under
 		// that scale.

@@ -155,7 +155,7 @@ public class InGameCanvasController : MonoBehaviour
 	public void SendJumpInput()
 	{
 		// Levels without a run zone trigger ignore jump input.
-		if ((bool)GameControllerBase.instance.runZoneTrigger)
+		if (GameControllerBase.instance.runZoneTrigger)
 		{
 			GameControllerBase.instance.runZoneTrigger.GetJumpInput();
 		}

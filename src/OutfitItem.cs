@@ -31,18 +31,18 @@ public class OutfitItem : EquipmentItem
 	{
 		base.Unequip();
 		// Shows the limb sprite again in case it was hidden when the piece was equipped.
-		if ((bool)(UnityEngine.Object)(object)((Component)(object)currentLimbParent).GetComponent<SpriteRenderer>())
+		if (currentLimbParent.GetComponent<SpriteRenderer>())
 		{
-			((Renderer)((Component)(object)currentLimbParent).GetComponent<SpriteRenderer>()).enabled = true;
+			currentLimbParent.GetComponent<SpriteRenderer>().enabled = true;
 		}
 		// In edit mode Destroy is not allowed, so DestroyImmediate is used there.
 		if (Application.isPlaying)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)(object)((Component)this).gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 		else
 		{
-			UnityEngine.Object.DestroyImmediate((UnityEngine.Object)(object)((Component)this).gameObject);
+			UnityEngine.Object.DestroyImmediate(gameObject);
 		}
 	}
 
@@ -66,9 +66,9 @@ public class OutfitItem : EquipmentItem
 
 	public virtual void SaveConfiguration()
 	{
-		localPosition = ((Component)this).transform.localPosition;
-		localRotation = ((Component)this).transform.localRotation;
-		localScale = ((Component)this).transform.localScale;
+		localPosition = transform.localPosition;
+		localRotation = transform.localRotation;
+		localScale = transform.localScale;
 	}
 
 	public virtual void SaveConfigurationAll()
@@ -85,8 +85,8 @@ public class OutfitItem : EquipmentItem
 	public virtual void EquipUIImage(Transform rectT)
 	{
 		// Copies every child sprite into a UI Image under a new root placed under rectT.
-		List<SpriteRenderer> list = new List<SpriteRenderer>(((Component)(object)this).transform.GetComponentsInChildren<SpriteRenderer>());
-		GameObject root = new GameObject("UIGenerated [" + ((UnityEngine.Object)(object)((Component)this).gameObject).name + "]");
+		List<SpriteRenderer> list = new List<SpriteRenderer>(transform.GetComponentsInChildren<SpriteRenderer>());
+		GameObject root = new GameObject("UIGenerated [" + gameObject.name + "]");
 		root.transform.SetParent(rectT);
 		RectTransform rootRect = root.AddComponent<RectTransform>();
 		root.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -99,7 +99,7 @@ public class OutfitItem : EquipmentItem
 		int[] indices = new int[list.Count];
 		for (int i = 0; i < sortingOrders.Length; i++)
 		{
-			sortingOrders[i] = ((Renderer)list[i]).sortingOrder;
+			sortingOrders[i] = list[i].sortingOrder;
 			indices[i] = i;
 		}
 		// Bubble sort in descending order. The indices travel with the sorting values, so they
@@ -128,15 +128,15 @@ public class OutfitItem : EquipmentItem
 			RectTransform childRect = child.AddComponent<RectTransform>();
 			Image image = child.AddComponent<Image>();
 			image.sprite = list[l].sprite;
-			((Graphic)image).color = list[l].color;
-			((Graphic)image).raycastTarget = false;
+			image.color = list[l].color;
+			image.raycastTarget = false;
 			// Offsets are taken relative to this item, in world units; with the default 100, 0.05
 			// units becomes 5 UI units.
-			childRect.anchoredPosition = (Vector2)((((Component)list[l]).transform.position - ((Component)(object)this).transform.position) * positionModifier);
-			childRect.localRotation = Quaternion.FromToRotation(((Component)(object)this).transform.right, ((Component)list[l]).transform.right);
+			childRect.anchoredPosition = (Vector2)((list[l].transform.position - transform.position) * positionModifier);
+			childRect.localRotation = Quaternion.FromToRotation(transform.right, list[l].transform.right);
 			// The world scale is multiplied by the sprite's pixel size; with 0.01, a 100-pixel
 			// sprite at scale 1 comes out as 1.
-			childRect.localScale = new Vector3(((Component)list[l]).transform.lossyScale.x * image.sprite.rect.width, ((Component)list[l]).transform.lossyScale.y * image.sprite.rect.height, 1f) * scaleModifier;
+			childRect.localScale = new Vector3(list[l].transform.lossyScale.x * image.sprite.rect.width, list[l].transform.lossyScale.y * image.sprite.rect.height, 1f) * scaleModifier;
 			children[l] = child.transform;
 			childIndex++;
 		}
@@ -156,28 +156,28 @@ public class OutfitItem : EquipmentItem
 		// The piece is attached to the limb's first child, not to the limb itself, so that limb
 		// must have at least one child.
 		currentLimbParent = StickmanSkeletonUtils.GetSkeletonLimb(skeleton.GetSkeletonLimbs(), targetLimbName).GetLimbTransform().GetChild(0);
-		((Component)this).transform.SetParent(currentLimbParent);
-		((Component)this).transform.localPosition = localPosition;
-		((Component)this).transform.localRotation = localRotation;
-		((Component)this).transform.localScale = localScale;
+		transform.SetParent(currentLimbParent);
+		transform.localPosition = localPosition;
+		transform.localRotation = localRotation;
+		transform.localScale = localScale;
 		// The limb's own sprite is hidden unless showParentGraphics is set; Unequip shows it
 		// again.
-		if ((bool)(UnityEngine.Object)(object)((Component)(object)currentLimbParent).GetComponent<SpriteRenderer>())
+		if (currentLimbParent.GetComponent<SpriteRenderer>())
 		{
-			((Renderer)((Component)(object)currentLimbParent).GetComponent<SpriteRenderer>()).enabled = showParentGraphics;
+			currentLimbParent.GetComponent<SpriteRenderer>().enabled = showParentGraphics;
 		}
 	}
 
 	protected virtual void EquipPhysics(IStickmanSkeletonHolder skeleton)
 	{
 		currentLimbParent = StickmanSkeletonUtils.GetSkeletonLimb(skeleton.GetSkeletonLimbs(), targetLimbName).GetLimbTransform().GetChild(0);
-		((Component)this).transform.SetParent(currentLimbParent);
-		((Component)this).transform.localPosition = localPosition;
-		((Component)this).transform.localRotation = localRotation;
-		((Component)this).transform.localScale = localScale;
-		if ((bool)(UnityEngine.Object)(object)((Component)(object)currentLimbParent).GetComponent<SpriteRenderer>())
+		transform.SetParent(currentLimbParent);
+		transform.localPosition = localPosition;
+		transform.localRotation = localRotation;
+		transform.localScale = localScale;
+		if (currentLimbParent.GetComponent<SpriteRenderer>())
 		{
-			((Renderer)((Component)(object)currentLimbParent).GetComponent<SpriteRenderer>()).enabled = showParentGraphics;
+			currentLimbParent.GetComponent<SpriteRenderer>().enabled = showParentGraphics;
 		}
 	}
 }
