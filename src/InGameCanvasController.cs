@@ -75,19 +75,19 @@ public class InGameCanvasController : MonoBehaviour
 	{
 		// Each pressed rotation button adds its own direction. Two buttons with opposite
 		// directions cancel to 0, and then no torque is applied.
-		int num = ((!leftRotationButton.isPressed) ? 0 : leftRotationButton.direction) + ((!rightRotationButton.isPressed) ? 0 : rightRotationButton.direction);
-		if (num != 0)
+		int torqueDirection = ((!leftRotationButton.isPressed) ? 0 : leftRotationButton.direction) + ((!rightRotationButton.isPressed) ? 0 : rightRotationButton.direction);
+		if (torqueDirection != 0)
 		{
-			GameControllerBase.instance.stickmanPlayer.ApplyPhysicsTorque(num);
+			GameControllerBase.instance.stickmanPlayer.ApplyPhysicsTorque(torqueDirection);
 		}
 		// The weapon rotation is written every frame, including 0, so releasing both buttons stops
 		// the rotation. Pressing both also gives 0.
-		int num2 = ((weaponRotateLeftButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : (-1)) + ((weaponRotateRightButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : 1);
-		StickmanPlayer.instance.playerWeaponSystem.rotationDirection = num2;
-		int num3 = ((leftJumpDirectionButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : (-1)) + ((rightJumpDirectionButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : 1);
-		if (num3 != 0)
+		int weaponRotationDirection = ((weaponRotateLeftButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : (-1)) + ((weaponRotateRightButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : 1);
+		StickmanPlayer.instance.playerWeaponSystem.rotationDirection = weaponRotationDirection;
+		int jumpDirection = ((leftJumpDirectionButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : (-1)) + ((rightJumpDirectionButton.customButtonState != CustomButton.CustomButtonState.pressed) ? 0 : 1);
+		if (jumpDirection != 0)
 		{
-			GameControllerBase.instance.runZoneTrigger.GetJumpDirectionRotation(num3);
+			GameControllerBase.instance.runZoneTrigger.GetJumpDirectionRotation(jumpDirection);
 		}
 		// The fill is the elapsed share of the cooldown: with a 2 s delay, 0.5 s after the last
 		// use it reads 0.25. Before any use the start value is float.MinValue, so this check fails
@@ -234,15 +234,15 @@ public class InGameCanvasController : MonoBehaviour
 		}
 		// The colours are set by child index under "MenuGroup", so reordering that hierarchy
 		// recolours the wrong elements. This runs even when activate is false.
-		GameObject gameObject = GameObject.Find("MenuGroup").gameObject;
-		gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = (new Color32(0, 0, 0, 165));
-		gameObject.transform.GetChild(1).gameObject.GetComponent<Image>().color = (new Color32(134, 13, 116, 255));
-		gameObject.transform.GetChild(1).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = (new Color32(40, 47, 48, 255));
-		gameObject.transform.GetChild(1).gameObject.transform.GetChild(1).gameObject.GetComponent<Text>().color = (Color.white);
-		gameObject.transform.GetChild(1).gameObject.transform.GetChild(2).gameObject.GetComponent<Image>().color = (Color.white);
-		gameObject.transform.GetChild(1).gameObject.transform.GetChild(2).gameObject.transform.GetChild(0).GetComponent<Text>().color = (new Color32(40, 47, 48, 255));
-		gameObject.transform.GetChild(1).gameObject.transform.GetChild(3).gameObject.GetComponent<Image>().color = (Color.white);
-		gameObject.transform.GetChild(1).gameObject.transform.GetChild(3).gameObject.transform.GetChild(0).GetComponent<Text>().color = (new Color32(40, 47, 48, 255));
+		GameObject menuGroup = GameObject.Find("MenuGroup").gameObject;
+		menuGroup.transform.GetChild(0).gameObject.GetComponent<Image>().color = (new Color32(0, 0, 0, 165));
+		menuGroup.transform.GetChild(1).gameObject.GetComponent<Image>().color = (new Color32(134, 13, 116, 255));
+		menuGroup.transform.GetChild(1).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = (new Color32(40, 47, 48, 255));
+		menuGroup.transform.GetChild(1).gameObject.transform.GetChild(1).gameObject.GetComponent<Text>().color = (Color.white);
+		menuGroup.transform.GetChild(1).gameObject.transform.GetChild(2).gameObject.GetComponent<Image>().color = (Color.white);
+		menuGroup.transform.GetChild(1).gameObject.transform.GetChild(2).gameObject.transform.GetChild(0).GetComponent<Text>().color = (new Color32(40, 47, 48, 255));
+		menuGroup.transform.GetChild(1).gameObject.transform.GetChild(3).gameObject.GetComponent<Image>().color = (Color.white);
+		menuGroup.transform.GetChild(1).gameObject.transform.GetChild(3).gameObject.transform.GetChild(0).GetComponent<Text>().color = (new Color32(40, 47, 48, 255));
 	}
 
 

@@ -1,7 +1,5 @@
 using ValdatixUtils;
 using ValdatixUtils.Monetization;
-using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -23,10 +21,6 @@ public class MenuCanvas : MonoBehaviour
 	[Header("FadeSettings")]
 	public CanvasRenderer[] fadeExceptions;
 
-	public MenuCanvas()
-	{
-	}
-
 	/// <summary>
 	/// True fades from 0 to 1 and activates the root; false fades from 1 to 0. A null target fades
 	/// this object. Both directions take 0.3 seconds.
@@ -38,7 +32,7 @@ public class MenuCanvas : MonoBehaviour
 			fadeGroupRoot = (targetGo == null ? base.gameObject : targetGo),
 			startAlpha = (inOrOut ? 0f : 1f),
 			endAlpha = (inOrOut ? 1f : 0f),
-			fadeTime = (inOrOut ? 0.3f : 0.3f),
+			fadeTime = 0.3f,
 			fadeExceptions = fadeExceptions,
 			activateRoot = inOrOut
 		};
@@ -57,83 +51,83 @@ public class MenuCanvas : MonoBehaviour
 			spawnClickGroup.SetActive(true);
 		}
 		SceneTransitionCanvas.instance.DisableTransition();
-		GameObject gameObject = GameObject.Find("LogoHolder").gameObject;
+		GameObject logoHolder = GameObject.Find("LogoHolder").gameObject;
 		// Anchors and pivot at top centre make anchoredPosition an offset from the top edge, so y
 		// = -45 puts the logo 45 units below it.
-		gameObject.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1f);
-		gameObject.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
-		gameObject.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
-		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -45f);
-		GameObject gameObject1 = GameObject.Find("Stickman (1)").gameObject;
-		gameObject1.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1f);
-		gameObject1.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
-		gameObject1.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
-		gameObject1.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -122f);
+		logoHolder.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1f);
+		logoHolder.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
+		logoHolder.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
+		logoHolder.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -45f);
+		GameObject subtitle = GameObject.Find("Stickman (1)").gameObject;
+		subtitle.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1f);
+		subtitle.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
+		subtitle.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
+		subtitle.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -122f);
 		// With both anchors at one point, sizeDelta is the full size, 405 by 112.
-		gameObject1.GetComponent<RectTransform>().sizeDelta = new Vector2(405f, 112f);
-		Text component = gameObject1.GetComponent<Text>();
-		component.text = "4 PRO";
-		component.resizeTextForBestFit = true;
-		component.resizeTextMaxSize = 200;
-		component.color = new Color32(134, 13, 116, 255);
+		subtitle.GetComponent<RectTransform>().sizeDelta = new Vector2(405f, 112f);
+		Text subtitleText = subtitle.GetComponent<Text>();
+		subtitleText.text = "4 PRO";
+		subtitleText.resizeTextForBestFit = true;
+		subtitleText.resizeTextMaxSize = 200;
+		subtitleText.color = new Color32(134, 13, 116, 255);
 		// GameObject.Find only returns active objects, so these must be looked up before
 		// SetActive(false) below hides them.
-		GameObject gameObject2 = GameObject.Find("VK");
-		GameObject gameObject3 = GameObject.Find("Youtube");
-		GameObject gameObject4 = GameObject.Find("Facebook");
-		GameObject gameObject5 = GameObject.Find("version-text").gameObject;
-		gameObject5.GetComponent<Text>().text = "v0.3.0";
-		gameObject5.GetComponent<Text>().color = new Color32(2, 142, 143, 255);
-		gameObject4.transform.parent.GetComponent<Image>().enabled = false;
-		gameObject2.transform.parent.GetComponent<Image>().enabled = false;
-		gameObject4.SetActive(false);
-		gameObject2.SetActive(false);
-		gameObject3.SetActive(false);
+		GameObject vkButton = GameObject.Find("VK");
+		GameObject youtubeButton = GameObject.Find("Youtube");
+		GameObject facebookButton = GameObject.Find("Facebook");
+		GameObject versionText = GameObject.Find("version-text").gameObject;
+		versionText.GetComponent<Text>().text = "v0.3.0";
+		versionText.GetComponent<Text>().color = new Color32(2, 142, 143, 255);
+		facebookButton.transform.parent.GetComponent<Image>().enabled = false;
+		vkButton.transform.parent.GetComponent<Image>().enabled = false;
+		facebookButton.SetActive(false);
+		vkButton.SetActive(false);
+		youtubeButton.SetActive(false);
 		GameObject.Find("MoreGames").SetActive(false);
-		GameObject gameObject6 = GameObject.Find("Restart");
-		gameObject6.GetComponent<RectTransform>().localPosition = new Vector3(0f, -135f, 0f);
-		gameObject6.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
-		gameObject6.GetComponent<Image>().type = Image.Type.Simple;
-		gameObject6.GetComponent<Image>().preserveAspect = true;
-		gameObject6.transform.GetChild(0).gameObject.GetComponent<Image>().color = Color.white;
-		GameObject gameObject7 = GameObject.Find("Stickman").gameObject;
-		gameObject7.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1f);
-		gameObject7.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
-		gameObject7.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
-		gameObject7.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 10f);
-		gameObject7.GetComponent<RectTransform>().sizeDelta = new Vector2(1000f, 125f);
-		gameObject7.GetComponent<Text>().resizeTextForBestFit = true;
-		gameObject7.GetComponent<Text>().resizeTextMaxSize = 300;
-		Camera main = Camera.main;
+		GameObject restartButton = GameObject.Find("Restart");
+		restartButton.GetComponent<RectTransform>().localPosition = new Vector3(0f, -135f, 0f);
+		restartButton.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
+		restartButton.GetComponent<Image>().type = Image.Type.Simple;
+		restartButton.GetComponent<Image>().preserveAspect = true;
+		restartButton.transform.GetChild(0).gameObject.GetComponent<Image>().color = Color.white;
+		GameObject title = GameObject.Find("Stickman").gameObject;
+		title.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1f);
+		title.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1f);
+		title.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1f);
+		title.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 10f);
+		title.GetComponent<RectTransform>().sizeDelta = new Vector2(1000f, 125f);
+		title.GetComponent<Text>().resizeTextForBestFit = true;
+		title.GetComponent<Text>().resizeTextMaxSize = 300;
+		Camera mainCamera = Camera.main;
 		// The background colour is used only when the camera clears to a solid colour.
-		main.clearFlags = CameraClearFlags.Color;
-		main.backgroundColor = new Color32(2, 142, 143, 255);
-		GameObject gameObject8 = GameObject.Find("ParkourModeButton").gameObject;
-		gameObject8.transform.GetChild(0).gameObject.SetActive(false);
-		Image component1 = gameObject8.GetComponent<Image>();
-		component1.color = new Color32(40, 47, 48, 255);
-		component1.type = Image.Type.Simple;
-		component1.preserveAspect = true;
-		gameObject8.GetComponent<RectTransform>().sizeDelta = new Vector2(176f, 160f);
+		mainCamera.clearFlags = CameraClearFlags.Color;
+		mainCamera.backgroundColor = new Color32(2, 142, 143, 255);
+		GameObject parkourModeButton = GameObject.Find("ParkourModeButton").gameObject;
+		parkourModeButton.transform.GetChild(0).gameObject.SetActive(false);
+		Image parkourModeImage = parkourModeButton.GetComponent<Image>();
+		parkourModeImage.color = new Color32(40, 47, 48, 255);
+		parkourModeImage.type = Image.Type.Simple;
+		parkourModeImage.preserveAspect = true;
+		parkourModeButton.GetComponent<RectTransform>().sizeDelta = new Vector2(176f, 160f);
 		// The two mode buttons sit mirrored at x = -130 and x = 130.
-		gameObject8.GetComponent<RectTransform>().localPosition = new Vector3(-130f, -27f, 0f);
-		GameObject gameObject9 = gameObject8.transform.GetChild(1).gameObject;
-		gameObject9.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 100f);
-		gameObject9.GetComponent<RectTransform>().localPosition = new Vector3(5f, 0f, 0f);
-		gameObject9.GetComponent<Image>().color = Color.white;
+		parkourModeButton.GetComponent<RectTransform>().localPosition = new Vector3(-130f, -27f, 0f);
+		GameObject parkourModeIcon = parkourModeButton.transform.GetChild(1).gameObject;
+		parkourModeIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 100f);
+		parkourModeIcon.GetComponent<RectTransform>().localPosition = new Vector3(5f, 0f, 0f);
+		parkourModeIcon.GetComponent<Image>().color = Color.white;
 		GameObject.Find("Disclaimer").gameObject.SetActive(false);
-		GameObject gameObject10 = GameObject.Find("KillerModeButton").gameObject;
-		gameObject10.transform.GetChild(0).gameObject.SetActive(false);
-		Image image = gameObject10.GetComponent<Image>();
-		image.color = new Color32(40, 47, 48, 255);
-		image.type = Image.Type.Simple;
-		image.preserveAspect = true;
-		gameObject10.GetComponent<RectTransform>().sizeDelta = new Vector2(176f, 160f);
-		gameObject10.GetComponent<RectTransform>().localPosition = new Vector3(130f, -27f, 0f);
-		GameObject gameObject11 = gameObject10.transform.GetChild(1).gameObject;
-		gameObject11.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 100f);
-		gameObject11.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
-		gameObject11.GetComponent<Image>().color = Color.white;
+		GameObject killerModeButton = GameObject.Find("KillerModeButton").gameObject;
+		killerModeButton.transform.GetChild(0).gameObject.SetActive(false);
+		Image killerModeImage = killerModeButton.GetComponent<Image>();
+		killerModeImage.color = new Color32(40, 47, 48, 255);
+		killerModeImage.type = Image.Type.Simple;
+		killerModeImage.preserveAspect = true;
+		killerModeButton.GetComponent<RectTransform>().sizeDelta = new Vector2(176f, 160f);
+		killerModeButton.GetComponent<RectTransform>().localPosition = new Vector3(130f, -27f, 0f);
+		GameObject killerModeIcon = killerModeButton.transform.GetChild(1).gameObject;
+		killerModeIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(100f, 100f);
+		killerModeIcon.GetComponent<RectTransform>().localPosition = new Vector3(0f, 0f, 0f);
+		killerModeIcon.GetComponent<Image>().color = Color.white;
 		GameObject.Find("Ground").gameObject.GetComponent<SpriteRenderer>().color = new Color32(40, 47, 48, 255);
 		GameObject.Find("Ground (1)").gameObject.GetComponent<SpriteRenderer>().color = new Color32(40, 47, 48, 255);
 		GameObject.Find("Ground (2)").gameObject.GetComponent<SpriteRenderer>().color = new Color32(40, 47, 48, 255);
@@ -146,11 +140,11 @@ public class MenuCanvas : MonoBehaviour
 		UnityEngine.Object.Instantiate(GameObject.Find("Barrel"), new Vector3(-18.3f, -6.9f, 0f), Quaternion.identity);
 		GameObject.Find("StickmanEnemy (7)").transform.position = new Vector3(-18f, -1.6f, 0f);
 		GameObject.Find("StickmanEnemy (7)").transform.rotation = new Quaternion(0f, 180f, 0f, 1f);
-		GameObject gameObject12 = UnityEngine.Object.Instantiate(GameObject.Find("Box_2"), new Vector3(-14.9f, -9.32f, 0f), Quaternion.identity);
+		GameObject boxCopy = UnityEngine.Object.Instantiate(GameObject.Find("Box_2"), new Vector3(-14.9f, -9.32f, 0f), Quaternion.identity);
 		// Destroy is deferred to the end of the frame, so GetChild(1) is still the copy's original
 		// second child.
-		UnityEngine.Object.Destroy(gameObject12.transform.GetChild(0).gameObject);
-		UnityEngine.Object.Destroy(gameObject12.transform.GetChild(1).gameObject);
+		UnityEngine.Object.Destroy(boxCopy.transform.GetChild(0).gameObject);
+		UnityEngine.Object.Destroy(boxCopy.transform.GetChild(1).gameObject);
 		UnityEngine.Object.Instantiate(GameObject.Find("Box_2"), new Vector3(-14.9f, -6.2f, 0f), Quaternion.identity);
 		GameObject.Find("StickmanEnemy (5)").transform.position = new Vector3(-12f, -8.42f, 0f);
 		UnityEngine.Object.Destroy(GameObject.Find("StickmanEnemy (2)").gameObject);

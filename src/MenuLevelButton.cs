@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,10 +16,6 @@ public class MenuLevelButton : MonoBehaviour
 	public int levelID;
 
 	public int levelType;
-
-	public MenuLevelButton()
-	{
-	}
 
 	/// <summary>
 	/// Changes only the label; levelID is left as it is.

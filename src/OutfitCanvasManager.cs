@@ -53,16 +53,16 @@ public class OutfitCanvasManager : MonoBehaviour
     private void Awake()
     {
         int cost = 0;
-        int n = 0;
+        int itemsCount = 0;
         for (int i = 0; i < items.Count; i++)
         {
             for (int k = 0; k < items[i].itemsData.Length; k++)
             {
                 cost += items[i].itemsData[k].price;
-                n += 1;
+                itemsCount += 1;
             }
         }
-        Debug.Log(cost + " " + n);
+        Debug.Log(cost + " " + itemsCount);
 
         if (!initialized)
             Initialize();
@@ -114,17 +114,17 @@ public class OutfitCanvasManager : MonoBehaviour
         GameObject typeSwitch2 = GameObject.Find("ItemTypeSwitch (2)").gameObject;
         GameObject typeSwitch3 = GameObject.Find("ItemTypeSwitch (3)").gameObject;
         GameObject typeSwitch0 = GameObject.Find("ItemTypeSwitch").gameObject;
-        GameObject cc = GameObject.Find("OutfitCanvasCamera").gameObject;
-        GameObject tr = GameObject.Find("Truck").gameObject;
-        GameObject b21 = GameObject.Find("Box_1 (2)").gameObject;
-        GameObject b11 = GameObject.Find("Box_1 (1)").gameObject;
-        GameObject b31 = GameObject.Find("Box_1 (3)").gameObject;
-        GameObject b1 = GameObject.Find("Barrel (1)").gameObject;
-        GameObject ocb = GameObject.Find("OutfitCanvas").gameObject;
-        GameObject ilbg = GameObject.Find("ItemsListBackground").gameObject;
-        GameObject ig = GameObject.Find("ItemsInfoGroup").gameObject;
-        GameObject mbg = GameObject.Find("MoneyBackground").gameObject;
-        GameObject tsg = GameObject.Find("TotalScoreProperty").gameObject;
+        GameObject canvasCameraObject = GameObject.Find("OutfitCanvasCamera").gameObject;
+        GameObject truck = GameObject.Find("Truck").gameObject;
+        GameObject box2 = GameObject.Find("Box_1 (2)").gameObject;
+        GameObject box1 = GameObject.Find("Box_1 (1)").gameObject;
+        GameObject box3 = GameObject.Find("Box_1 (3)").gameObject;
+        GameObject barrel = GameObject.Find("Barrel (1)").gameObject;
+        GameObject outfitCanvas = GameObject.Find("OutfitCanvas").gameObject;
+        GameObject itemsListBackground = GameObject.Find("ItemsListBackground").gameObject;
+        GameObject itemsInfoGroup = GameObject.Find("ItemsInfoGroup").gameObject;
+        GameObject moneyBackground = GameObject.Find("MoneyBackground").gameObject;
+        GameObject totalScoreProperty = GameObject.Find("TotalScoreProperty").gameObject;
 
         // The switch colours below match switchOffColor and switchOnColor: tab 0 is drawn on and
         // the rest off.
@@ -135,43 +135,43 @@ public class OutfitCanvasManager : MonoBehaviour
         typeSwitch3.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
         typeSwitch0.GetComponent<Image>().color = new Color32(2, 142, 143, 255);
 
-        cc.GetComponent<Camera>().clearFlags = CameraClearFlags.SolidColor;
-        cc.GetComponent<Camera>().backgroundColor = new Color32(2, 142, 143, 255);
+        canvasCameraObject.GetComponent<Camera>().clearFlags = CameraClearFlags.SolidColor;
+        canvasCameraObject.GetComponent<Camera>().backgroundColor = new Color32(2, 142, 143, 255);
 
         // Child indices here and below depend on the sibling order in the scene hierarchy.
         // Reordering children changes which object gets which colour.
-        Transform sb = tr.transform.GetChild(7);
+        Transform truckPart = truck.transform.GetChild(7);
 
-        tr.GetComponent<SpriteRenderer>().color = new Color32(255, 255, 255, 255);
-        sb.gameObject.GetComponent<SpriteRenderer>().color = new Color32(68, 68, 68, 255);
-        b21.GetComponent<SpriteRenderer>().color = new Color32(171, 115, 31, 255);
-        b11.GetComponent<SpriteRenderer>().color = new Color32(171, 115, 31, 255);
-        b31.GetComponent<SpriteRenderer>().color = new Color32(171, 115, 31, 255);
-        b1.GetComponent<SpriteRenderer>().color = new Color32(214, 8, 8, 255);
+        truck.GetComponent<SpriteRenderer>().color = new Color32(255, 255, 255, 255);
+        truckPart.gameObject.GetComponent<SpriteRenderer>().color = new Color32(68, 68, 68, 255);
+        box2.GetComponent<SpriteRenderer>().color = new Color32(171, 115, 31, 255);
+        box1.GetComponent<SpriteRenderer>().color = new Color32(171, 115, 31, 255);
+        box3.GetComponent<SpriteRenderer>().color = new Color32(171, 115, 31, 255);
+        barrel.GetComponent<SpriteRenderer>().color = new Color32(214, 8, 8, 255);
 
-        ocb.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(0, 0, 0, 202);
-        ilbg.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
-        ig.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
-        mbg.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
+        outfitCanvas.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(0, 0, 0, 202);
+        itemsListBackground.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
+        itemsInfoGroup.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
+        moneyBackground.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
 
-        ig.transform.GetChild(0).gameObject.GetComponent<Text>().color = new Color32(255, 255, 255, 255);
+        itemsInfoGroup.transform.GetChild(0).gameObject.GetComponent<Text>().color = new Color32(255, 255, 255, 255);
 
         // Children 1 to 4 of the info group get the accent colour. Child 5 is left unchanged.
         for (int i = 1; i < 5; ++i)
         {
-            ig.transform.GetChild(i).gameObject.GetComponent<Image>().color = new Color32(2, 142, 143, 255);
+            itemsInfoGroup.transform.GetChild(i).gameObject.GetComponent<Image>().color = new Color32(2, 142, 143, 255);
         }
 
-        ig.transform.GetChild(6).gameObject.GetComponent<Image>().color = new Color32(134, 13, 116, 255);
-        ig.transform.GetChild(6).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
+        itemsInfoGroup.transform.GetChild(6).gameObject.GetComponent<Image>().color = new Color32(134, 13, 116, 255);
+        itemsInfoGroup.transform.GetChild(6).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
 
-        mbg.transform.GetChild(0).gameObject.GetComponent<Text>().color = new Color32(255, 255, 255, 255);
+        moneyBackground.transform.GetChild(0).gameObject.GetComponent<Text>().color = new Color32(255, 255, 255, 255);
 
         for (int i = 0; i < 4; ++i)
         {
-            tsg.transform.GetChild(i).gameObject.GetComponent<Image>().color = new Color32(2, 142, 143, 255);
-            tsg.transform.GetChild(i).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
-            tsg.transform.GetChild(i).gameObject.transform.GetChild(1).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(134, 13, 116, 255);
+            totalScoreProperty.transform.GetChild(i).gameObject.GetComponent<Image>().color = new Color32(2, 142, 143, 255);
+            totalScoreProperty.transform.GetChild(i).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(40, 47, 48, 255);
+            totalScoreProperty.transform.GetChild(i).gameObject.transform.GetChild(1).gameObject.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color32(134, 13, 116, 255);
         }
     }
 
@@ -582,18 +582,18 @@ public class OutfitCanvasManager : MonoBehaviour
             return GetItem(orderID);
         else
         {
-            int _ord = orderID;
-            int _typeID = 0;
+            int order = orderID;
+            int typeID = 0;
             for (int i = 0; i < items.Count; i++)
             {
-                if (_ord < items[i].itemsData.Length)
+                if (order < items[i].itemsData.Length)
                 {
-                    return items[_typeID].itemsData[_ord];
+                    return items[typeID].itemsData[order];
                 }
                 else
                 {
-                    _ord -= items[i].itemsData.Length;
-                    _typeID += 1;
+                    order -= items[i].itemsData.Length;
+                    typeID += 1;
                 }
             }
         }
@@ -694,24 +694,20 @@ public class OutfitCanvasManager : MonoBehaviour
     }
     private float[] CalculateMaxPropertyValues()
     {
-        int n = 4;
-
-        bool[] f = new bool[n];
+        int propertiesCount = 4;
 
         List<string> output = SinglentonMonoBehaviour<GameData>.instance.outfitItemsPropertiesNames;
 
-        float[] temps = new float[n];
+        float[] totals = new float[propertiesCount];
 
         // Takes the highest value of each property within each type, then adds those maxima across
         // types. For example, type maxima of 10 and 30 give 40. Every type needs at least one
         // item, and every item needs at least four properties.
         for (int l = 0; l < items.Count; l++)
         {
-            bool[] _found = new bool[n];
+            float[] maxValues = new float[propertiesCount];
 
-            float[] maxValues = new float[n];
-
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < propertiesCount; i++)
             {
                 float maxValue = float.MinValue;
 
@@ -729,13 +725,13 @@ public class OutfitCanvasManager : MonoBehaviour
                 maxValues[i] = maxValue;
             }
 
-            for (int i = 0; i < temps.Length; i++)
+            for (int i = 0; i < totals.Length; i++)
             {
-                temps[i] += maxValues[i];
+                totals[i] += maxValues[i];
             }
         }
 
-        return temps;
+        return totals;
     }
 
     /// <summary>
@@ -750,7 +746,7 @@ public class OutfitCanvasManager : MonoBehaviour
                 fadeGroupRoot = target == null ? gameObject : target,
                 startAlpha = inOrOut ? 0f : 1f,
                 endAlpha = inOrOut ? 1f : 0f,
-                fadeTime = inOrOut ? 0.3f : 0.3f,
+                fadeTime = 0.3f,
                 fadeExceptions = fadeExceptions,
                 activateRoot = inOrOut,
             });
@@ -760,7 +756,7 @@ public class OutfitCanvasManager : MonoBehaviour
                 fadeGroupRoot = target == null ? gameObject : target,
                 startAlpha = inOrOut ? 0f : 1f,
                 endAlpha = inOrOut ? 1f : 0f,
-                fadeTime = inOrOut ? 0.1f : 0.1f,
+                fadeTime = 0.1f,
                 fadeExceptions = fadeExceptions,
                 activateRoot = inOrOut,
             });
