@@ -229,8 +229,7 @@ public class CameraFollow : MonoBehaviour
 			float x = target.position.x;
 			float y = target.position.y;
 
-            Vector3 specialVector3 = tr.position;
-            targetPosition = new Vector3(x, y, specialVector3.z) + followOffset;
+			targetPosition = new Vector3(x, y, tr.position.z) + followOffset;
 			// Locked axes stay at the start camera position, and z always stays at the start z.
 			targetPosition = new Vector3(lockX ? startCamPosition.x : targetPosition.x, lockY ? startCamPosition.y : targetPosition.y, startCamPosition.z);
 			// Runs before the camera moves, so it shifts items by the movement of the previous

@@ -399,7 +399,7 @@ public class InGameCanvasController : MonoBehaviour
 		{
 			if (Time.time > lastPlayerWeaponUseTime + GameControllerBase.instance.stickmanPlayer.playerWeaponUseDelay)
 			{
-				GameControllerBase.instance.stickmanPlayer.playerWeaponSystem.ActivatePlayerWeapon1();
+				GameControllerBase.instance.stickmanPlayer.playerWeaponSystem.ActivatePlayerWeapon();
 			}
 		}
 		else if (weaponLockedCoroutine == null)

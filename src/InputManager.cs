@@ -81,15 +81,13 @@ public class InputManager : SinglentonMonoBehaviour<InputManager>
 
 	public Vector2 GetCanvasPositionFromScreenPosition(Vector2 screenPos)
 	{
-		Vector2 canvasPosition = screenPos;
 		// Screen to canvas multiplies by the modifier: (480, 270) with (2, 2) gives (960, 540).
-		return new Vector2(canvasPosition.x * canvasToScreenModifier.x, canvasPosition.y * canvasToScreenModifier.y);
+		return new Vector2(screenPos.x * canvasToScreenModifier.x, screenPos.y * canvasToScreenModifier.y);
 	}
 
 	public Vector2 GetScreenPositionFromCanvasPosition(Vector2 canvasPosition)
 	{
-		Vector2 screenSpacePos = canvasPosition;
 		// The inverse of GetCanvasPositionFromScreenPosition, dividing by the same modifier.
-		return new Vector2(screenSpacePos.x / canvasToScreenModifier.x, screenSpacePos.y / canvasToScreenModifier.y);
+		return new Vector2(canvasPosition.x / canvasToScreenModifier.x, canvasPosition.y / canvasToScreenModifier.y);
 	}
 }

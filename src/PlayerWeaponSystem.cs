@@ -8,7 +8,7 @@ public class PlayerWeaponSystem : MonoBehaviour
 	public int rotationDirection;
 	private bool active;
 
-	public void ActivatePlayerWeapon1()
+	public void ActivatePlayerWeapon()
 	{
 		if (active)
 			return;

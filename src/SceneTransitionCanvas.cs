@@ -23,9 +23,9 @@ public class SceneTransitionCanvas : MonoBehaviour {
         {
             if(!_instance)
             {
-                var tmp = Instantiate(Resources.Load<Transform>("UI/SceneTransitionCanvas"));
-                DontDestroyOnLoad(tmp.gameObject);
-                _instance = tmp.GetComponent<SceneTransitionCanvas>();
+                var canvas = Instantiate(Resources.Load<Transform>("UI/SceneTransitionCanvas"));
+                DontDestroyOnLoad(canvas.gameObject);
+                _instance = canvas.GetComponent<SceneTransitionCanvas>();
             }
 
             return _instance;

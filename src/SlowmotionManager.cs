@@ -20,13 +20,13 @@ public class SlowmotionManager : SinglentonMonoBehaviour<SlowmotionManager>
 		public float transitionOutDuration = 0.25f;
 		public float targetTimeScaleDuration = 1.0f; //TimeScale duration at state.duration
 
-		public SlowmotionParams(float tts, float tid, float d, float tod, Func<bool> ec = null)
+		public SlowmotionParams(float _targetTimeScaleValue, float _transitionInDuration, float _targetTimeScaleDuration, float _transitionOutDuration, Func<bool> _eventController = null)
 		{
-			targetTimeScaleValue = tts;
-			transitionInDuration = tid;
-			targetTimeScaleDuration = d;
-			transitionOutDuration = tod;
-			eventController = ec;
+			targetTimeScaleValue = _targetTimeScaleValue;
+			transitionInDuration = _transitionInDuration;
+			targetTimeScaleDuration = _targetTimeScaleDuration;
+			transitionOutDuration = _transitionOutDuration;
+			eventController = _eventController;
 		}
 		public SlowmotionType type
 		{
@@ -95,12 +95,12 @@ public class SlowmotionManager : SinglentonMonoBehaviour<SlowmotionManager>
 		float inTransitionStartTime = Time.unscaledTime;
 		// Restored at the end, so a non-1 scale before the slowmotion is returned to, not 1.
 		float oldTimeScale = Time.timeScale;
-		float hp = 0;
+		float progress = 0;
 		state = SlowmotionState.transitionIn;
-		SoundPlaySettings sps = new SoundPlaySettings();
-		sps.pitch = 1.2f;
-		sps.volume = 0.15f;
-		EffectsManager.instance.PlaySoundOnce("SlowmotionIn", sps);
+		SoundPlaySettings inSoundSettings = new SoundPlaySettings();
+		inSoundSettings.pitch = 1.2f;
+		inSoundSettings.volume = 0.15f;
+		EffectsManager.instance.PlaySoundOnce("SlowmotionIn", inSoundSettings);
 		float timeStamp = inTransitionStartTime;
 
 		//Transition to slowmotion
@@ -108,15 +108,15 @@ public class SlowmotionManager : SinglentonMonoBehaviour<SlowmotionManager>
 		{
 			// Goes from 0 to 1. With 0.2 s in, after 0.1 s the scale is halfway from 1 to 0.1,
 			// which is 0.55.
-			hp = (Time.unscaledTime - timeStamp) / sp.transitionInDuration;
-			Time.timeScale = Mathf.Lerp(oldTimeScale, sp.targetTimeScaleValue, hp);
+			progress = (Time.unscaledTime - timeStamp) / sp.transitionInDuration;
+			Time.timeScale = Mathf.Lerp(oldTimeScale, sp.targetTimeScaleValue, progress);
 			yield return null;
 		}
 
 		// Snaps to the exact target, since the last loop frame stops short of 1.
 		Time.timeScale = sp.targetTimeScaleValue;
 		state = SlowmotionState.duration;
-		hp = 0;
+		progress = 0;
 		timeStamp = Time.unscaledTime;
 
 		if(sp.type == SlowmotionType.eventControlled)
@@ -135,18 +135,18 @@ public class SlowmotionManager : SinglentonMonoBehaviour<SlowmotionManager>
 		}
 
 		state = SlowmotionState.transitionOut;
-		SoundPlaySettings sps2 = new SoundPlaySettings();
-		sps2.pitch = 1.2f;
-		sps2.volume = 0.15f;
-		EffectsManager.instance.PlaySoundOnce("SlowmotionOut", sps2);
-		hp = 0;
+		SoundPlaySettings outSoundSettings = new SoundPlaySettings();
+		outSoundSettings.pitch = 1.2f;
+		outSoundSettings.volume = 0.15f;
+		EffectsManager.instance.PlaySoundOnce("SlowmotionOut", outSoundSettings);
+		progress = 0;
 		timeStamp = Time.unscaledTime;
 
 		//Transition to normal speed
 		while (Time.unscaledTime < timeStamp + sp.transitionOutDuration)
 		{
-			hp = (Time.unscaledTime - timeStamp) / sp.transitionOutDuration;
-			Time.timeScale = Mathf.Lerp(sp.targetTimeScaleValue, oldTimeScale, hp);
+			progress = (Time.unscaledTime - timeStamp) / sp.transitionOutDuration;
+			Time.timeScale = Mathf.Lerp(sp.targetTimeScaleValue, oldTimeScale, progress);
 			yield return null;
 		}
 		// Snaps back exactly, since the last lerp stops short of oldTimeScale.

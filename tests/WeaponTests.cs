@@ -26,7 +26,7 @@ public class WeaponTests : GameTest
 	{
 		Gun(5);
 		var enemy = Enemies()[0];
-		StickmanPlayer.instance.playerWeaponSystem.ActivatePlayerWeapon1();
+		StickmanPlayer.instance.playerWeaponSystem.ActivatePlayerWeapon();
 		Engine.Step();
 		var w = StickmanPlayer.instance.playerWeaponSystem.playerWeapon;
 		Assert.True(enemy.dead);
@@ -43,13 +43,13 @@ public class WeaponTests : GameTest
 	{
 		var w = Gun(5);
 		var ws = StickmanPlayer.instance.playerWeaponSystem;
-		ws.ActivatePlayerWeapon1();
+		ws.ActivatePlayerWeapon();
 		Engine.Run(0.2f);
 		ws.DeactivatePlayerWeapon();
 		Assert.False(w.bulletLine.gameObject.activeSelf);
 		Enemies()[0].transform.position = new Vector3(50, 0, 0);
 		Engine.Run(2f);
-		ws.ActivatePlayerWeapon1();
+		ws.ActivatePlayerWeapon();
 		Engine.Step();
 		Assert.True(w.bulletLine.gameObject.activeSelf);
 		Near(w.shootPoint.position + Vector3.right * 10, w.bulletLine.GetPosition(1));
