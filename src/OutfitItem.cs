@@ -85,7 +85,7 @@ public class OutfitItem : EquipmentItem
 	public virtual void EquipUIImage(Transform rectT)
 	{
 		// Copies every child sprite into a UI Image under a new root placed under rectT.
-		List<SpriteRenderer> list = new List<SpriteRenderer>(transform.GetComponentsInChildren<SpriteRenderer>());
+		List<SpriteRenderer> sprites = new List<SpriteRenderer>(transform.GetComponentsInChildren<SpriteRenderer>());
 		GameObject root = new GameObject("UIGenerated [" + gameObject.name + "]");
 		root.transform.SetParent(rectT);
 		RectTransform rootRect = root.AddComponent<RectTransform>();
@@ -95,18 +95,18 @@ public class OutfitItem : EquipmentItem
 		// Sets the root's world Z to 0 so it sits flat on the canvas plane.
 		root.transform.position = new Vector3(root.transform.position.x, root.transform.position.y, 0f);
 		int childIndex = 0;
-		int[] sortingOrders = new int[list.Count];
-		int[] indices = new int[list.Count];
+		int[] sortingOrders = new int[sprites.Count];
+		int[] indices = new int[sprites.Count];
 		for (int i = 0; i < sortingOrders.Length; i++)
 		{
-			sortingOrders[i] = list[i].sortingOrder;
+			sortingOrders[i] = sprites[i].sortingOrder;
 			indices[i] = i;
 		}
 		// Bubble sort in descending order. The indices travel with the sorting values, so they
 		// list the sprites from highest to lowest order; the list is then taken in that order.
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < sprites.Count; j++)
 		{
-			for (int k = 0; k < list.Count - 1; k++)
+			for (int k = 0; k < sprites.Count - 1; k++)
 			{
 				if (sortingOrders[k + 1] > sortingOrders[k])
 				{
@@ -119,28 +119,28 @@ public class OutfitItem : EquipmentItem
 				}
 			}
 		}
-		list = new List<SpriteRenderer>(Array.ConvertAll(indices, i => list[i]));
-		Transform[] children = new Transform[list.Count];
-		for (int l = 0; l < list.Count; l++)
+		sprites = new List<SpriteRenderer>(Array.ConvertAll(indices, i => sprites[i]));
+		Transform[] children = new Transform[sprites.Count];
+		for (int l = 0; l < sprites.Count; l++)
 		{
 			GameObject child = new GameObject("Child_" + childIndex);
 			child.transform.SetParent(root.transform);
 			RectTransform childRect = child.AddComponent<RectTransform>();
 			Image image = child.AddComponent<Image>();
-			image.sprite = list[l].sprite;
-			image.color = list[l].color;
+			image.sprite = sprites[l].sprite;
+			image.color = sprites[l].color;
 			image.raycastTarget = false;
 			// Offsets are taken relative to this item, in world units; with the default 100, 0.05
 			// units becomes 5 UI units.
-			childRect.anchoredPosition = (Vector2)((list[l].transform.position - transform.position) * positionModifier);
-			childRect.localRotation = Quaternion.FromToRotation(transform.right, list[l].transform.right);
+			childRect.anchoredPosition = (Vector2)((sprites[l].transform.position - transform.position) * positionModifier);
+			childRect.localRotation = Quaternion.FromToRotation(transform.right, sprites[l].transform.right);
 			// The world scale is multiplied by the sprite's pixel size; with 0.01, a 100-pixel
 			// sprite at scale 1 comes out as 1.
-			childRect.localScale = new Vector3(list[l].transform.lossyScale.x * image.sprite.rect.width, list[l].transform.lossyScale.y * image.sprite.rect.height, 1f) * scaleModifier;
+			childRect.localScale = new Vector3(sprites[l].transform.lossyScale.x * image.sprite.rect.width, sprites[l].transform.lossyScale.y * image.sprite.rect.height, 1f) * scaleModifier;
 			children[l] = child.transform;
 			childIndex++;
 		}
-		for (int m = 0; m < list.Count; m++)
+		for (int m = 0; m < sprites.Count; m++)
 		{
 			// Each child in list order is moved to the front, so the last one ends up first and is
 			// drawn behind the others.
